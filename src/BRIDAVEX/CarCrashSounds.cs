@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace BRIDAVEX
+{
+	public class CarCrashSounds : MonoBehaviour
+	{
+		public AudioClip[] audioclips;
+	}
+}
