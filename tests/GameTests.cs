@@ -58,7 +58,7 @@ public class GameTests
 	{
 		var ai = Car(new Vector3(0, 0, 15), new Vector3(50, 0, 100), new Vector3(-50, 0, 100));
 		Assert.Equal((1f, 1f), (ai.steer, ai.speedNow));
-		ai.AICar.position = new Vector3(50, 0, 90);
+		ai.AICar.position = new Vector3(49.7f, 0, 90);
 		Engine.Frame(0.01f);
 		Assert.Equal(0f, ai.steer);
 		Engine.Frame(0.01f);
