@@ -6,7 +6,6 @@ using UnityEngine;
 var car = new GameObject("AICar");
 var body = car.AddComponent<Rigidbody>();
 body.velocity = new Vector3(0, 0, 25);
-car.AddComponent<Collider>();
 car.AddComponent<AudioSource>();
 car.AddComponent<CarCrashSounds>().audioclips = new[] { new AudioClip { name = "crash" } };
 var ai = car.AddComponent<CarAI>();
@@ -19,12 +18,10 @@ var landed = car.AddComponent<SendMessageIfLanded>();
 landed.controller = camera.AddComponent<VehicleCameraController>();
 landed.pSystem = car.AddComponent<ParticleSystem>();
 landed.weAreFlying = new AudioClip { name = "flying" };
-landed.landing = new AudioClip { name = "landing" };
 var resetter = new GameObject("Resetter");
 resetter.AddComponent<AudioSource>().clip = new AudioClip { name = "reset" };
 resetter.AddComponent<GameResetter>().target = car;
-var ground = new GameObject("Ground") { tag = "Terrain" };
-ground.AddComponent<Collider>().size = new Vector3(1000, 1, 1000);
+var ground = new GameObject("Ground") { tag = "Terrain" }.AddComponent<Collider>();
 
 for (int frame = 1; frame <= 100; frame++)
 {
@@ -32,7 +29,7 @@ for (int frame = 1; frame <= 100; frame++)
 	if (frame == 17)
 		car.SendMessage("OnTriggerEnter");
 	if (frame == 32)
-		car.SendMessage("OnTriggerExit", ground.GetComponent<Collider>());
+		car.SendMessage("OnTriggerExit", ground);
 	if (frame % 10 == 0)
 		Console.WriteLine($"{frame / 10} s: car at {car.transform.position}, speedNow {ai.speedNow}, steer {ai.steer}, brake {ai.brake}, handbrakeOn {ai.handbrakeOn}, camera at {camera.transform.position}, particles {landed.pSystem.isPlaying}");
 }

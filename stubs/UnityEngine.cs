@@ -1,5 +1,5 @@
 // A plain stand-in for the Unity engine, which can't be had here: only what the game's scripts call,
-// plus Engine, which plays the engine's part (runs frames of a scene) for the example and the tests.
+// plus Engine, which runs a scene's frames.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -25,7 +25,7 @@ namespace UnityEngine
 		public override string ToString() => $"({x:F1}, {y:F1}, {z:F1})";
 	}
 
-	// Holds its Euler angles in degrees, 0 to 360. The scripts turn about y alone, and so do LookRotation and TransformDirection.
+	// Euler angles in degrees, 0 to 360. Like the scripts, LookRotation and TransformDirection turn about y alone.
 	public struct Quaternion
 	{
 		public Vector3 eulerAngles;
@@ -125,8 +125,8 @@ namespace UnityEngine
 		public void Play() => isPlaying = true;
 	}
 
-	// A box of the given size around its object's position.
-	public class Collider : Component { public Vector3 size = new(1, 1, 1); }
+	// A unit box around its object's position.
+	public class Collider : Component { }
 
 	public struct RaycastHit { public Collider collider; }
 
@@ -141,7 +141,7 @@ namespace UnityEngine
 				float near = 0, far = maxDistance;
 				for (int i = 0; i < 3; i++)
 				{
-					float p = c.transform.position[i] - origin[i], low = (p - c.size[i] / 2) / d[i], high = (p + c.size[i] / 2) / d[i];
+					float p = c.transform.position[i] - origin[i], low = (p - 0.5f) / d[i], high = (p + 0.5f) / d[i];
 					near = Max(near, Min(low, high));
 					far = Min(far, Max(low, high));
 				}
@@ -164,7 +164,6 @@ namespace UnityEngine
 		public static float Range(float minInclusive, float maxInclusive) => minInclusive + (float)random.NextDouble() * (maxInclusive - minInclusive);
 	}
 
-	// The stand-in's own: the scene, game time and frames.
 	public static class Engine
 	{
 		internal static readonly List<GameObject> objects = new();

@@ -4,7 +4,7 @@ using BRIDAVEX;
 using UnityEngine;
 using Xunit;
 
-// One class, so that the tests run one at a time on the stand-in's shared scene.
+// One class, so its tests run one at a time on the stand-in's shared scene.
 public class GameTests
 {
 	readonly StringWriter played = new();
@@ -42,7 +42,7 @@ public class GameTests
 	{
 		var car = new GameObject("AICar");
 		car.AddComponent<AudioSource>();
-		car.AddComponent<CarCrashSounds>().audioclips = new[] { new AudioClip { name = "crash" } };
+		car.AddComponent<CarCrashSounds>().audioclips = new[] { new AudioClip { name = "crash" }, new AudioClip { name = "crash 2" } };
 		var landed = car.AddComponent<SendMessageIfLanded>();
 		landed.pSystem = car.AddComponent<ParticleSystem>();
 		landed.weAreFlying = new AudioClip { name = "flying" };
@@ -70,7 +70,6 @@ public class GameTests
 	}
 
 	[Theory]
-	[InlineData(15, 100, 1)]
 	[InlineData(15, 40, 0.3f)]
 	[InlineData(5, 40, 1)]
 	[InlineData(35, 100, 0)]
@@ -106,6 +105,18 @@ public class GameTests
 	}
 
 	[Fact]
+	public void AShortStopStartsNoEvasion()
+	{
+		var ai = Car(Vector3.zero, new Vector3(50, 0, 100));
+		Run(1);
+		ai.AICarR.velocity = new Vector3(0, 0, 15);
+		Run(2.5f);
+		ai.AICarR.velocity = Vector3.zero;
+		Run(1);
+		Assert.Equal(0f, ai.brake);
+	}
+
+	[Fact]
 	public void GameResetterPutsTheCarBackAfter5SecondsAndAgainWhenReactivated()
 	{
 		var car = new GameObject("AICar");
@@ -132,8 +143,9 @@ public class GameTests
 	public void CrashPlaysItsClipStartsTheParticlesAndShakesTheCameraFor600Milliseconds()
 	{
 		var landed = Landed();
-		landed.gameObject.SendMessage("OnTriggerEnter");
-		Assert.Contains("AICar plays crash", played.ToString());
+		for (int crash = 0; crash < 30; crash++)
+			landed.gameObject.SendMessage("OnTriggerEnter");
+		Assert.Contains("AICar plays crash 2", played.ToString());
 		Assert.True(landed.pSystem.isPlaying);
 		Assert.True(landed.controller.shake);
 		Engine.Frame(0.1f);

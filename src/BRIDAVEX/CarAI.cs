@@ -25,6 +25,7 @@ namespace BRIDAVEX{
 		private bool handbrakeused;
 
 		private bool isEvasiveManeuver;
+		private bool isCheckingStuck;
 
 		private void Start ()
 		{
@@ -118,7 +119,9 @@ namespace BRIDAVEX{
 					StartCoroutine (EvasiveManeuvers ());
 				} else {
 					speedNow = 1f;
-					StartCoroutine (HaveItFreeItself ());
+					if (!isCheckingStuck) {
+						StartCoroutine (HaveItFreeItself ());
+					}
 				}
 			}
 			if (isEvasiveManeuver) {
@@ -151,6 +154,7 @@ namespace BRIDAVEX{
 
 		private IEnumerator HaveItFreeItself ()
 		{
+			isCheckingStuck = true;
 			yield return new WaitForSeconds (3f);
 			if (AICarR.velocity.sqrMagnitude < 10f) {
 				isEvasiveManeuver = true;
@@ -159,6 +163,7 @@ namespace BRIDAVEX{
 			if (isEvasiveManeuver) {
 				isEvasiveManeuver = false;
 			}
+			isCheckingStuck = false;
 		}
 	}
 }

@@ -10,7 +10,7 @@ namespace BRIDAVEX
 	{
 		public GameObject target;
 
-		private bool once;
+		private bool once = true;
 
 
 		private void Start()

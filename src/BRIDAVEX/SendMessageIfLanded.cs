@@ -47,7 +47,7 @@ namespace BRIDAVEX
 
 		private IEnumerator StartAShake()
 		{
-			int randomClipNumber = Random.Range(0, 1);
+			int randomClipNumber = Random.Range(0, GetComponent<CarCrashSounds>().audioclips.Length);
 
 			// Needs a CarCrashSounds component on this object with at least one clip.
 			randomAudioClip = GetComponent<CarCrashSounds>().audioclips[randomClipNumber];
