@@ -112,9 +112,9 @@ namespace BRIDAVEX{
 			// Below about 3.16 m/s, a 3-unit ray is cast from 1 unit up. A hit starts a 3-second
 			// evasion. No hit starts a delayed check for being stuck.
 			if (velocitySqrMagnitude < 10f && !isEvasiveManeuver) {
-				Debug.DrawRay (AICar.position + new Vector3 (0f, 1f, 0f), AICar.TransformDirection (Vector3.forward) * 3f);
+				Debug.DrawRay (AICar.position + Vector3.up, AICar.TransformDirection (Vector3.forward) * 3f);
 				RaycastHit hitInfo;
-				if (Physics.Raycast (AICar.position + new Vector3 (0f, 1f, 0f), AICar.TransformDirection (Vector3.forward), out hitInfo, 3f)) {
+				if (Physics.Raycast (AICar.position + Vector3.up, AICar.TransformDirection (Vector3.forward), out hitInfo, 3f)) {
 					Debug.Log (AICar.gameObject.name + " onunde birsey var " + hitInfo.collider.name);
 					StartCoroutine (EvasiveManeuvers ());
 				} else {
